@@ -21,6 +21,12 @@ public class PlayerScript : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
+        // A tap starts play and flaps.
+        if (Input.GetMouseButtonDown(0))
+        {
+            helper.isGamePlay = true;
+            setVelocity();
+        }
         // After a floor hit, waits just over one second before moving the game-over panel into
         // view.
         if(isSetGameOver)
