@@ -44,6 +44,13 @@ public static class Program
         }
     }
 
+    /// <summary>Loads the scene again: objects kept by DontDestroyOnLoad stay.</summary>
+    public static void Reload()
+    {
+        Engine.UnloadScene();
+        BuildScene();
+    }
+
     static Transform Prefab(string name, string tag)
     {
         GameObject prefab = Engine.Prefab(name);
@@ -81,7 +88,7 @@ public static class Program
                 case "cross": Contact("scoreline"); break;
                 case "hit wall": Contact("wall"); break;
                 case "hit floor": Contact("bottomWall"); break;
-                case "reload": Engine.UnloadScene(); BuildScene(); break;
+                case "reload": Reload(); break;
                 default:
                     if (word.Length == 2 && word[0] == "wait" && float.TryParse(word[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds))
                     {

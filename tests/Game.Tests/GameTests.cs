@@ -37,8 +37,7 @@ public class GameTests
 
     static void Reload()
     {
-        Engine.UnloadScene();
-        Program.BuildScene();
+        Program.Reload();
         Wait(0);
     }
 
