@@ -81,7 +81,8 @@ namespace UnityEngine
 
         public static GameObject Find(string name) => Engine.scene.FirstOrDefault(o => o.name == name);
 
-        public static GameObject[] FindGameObjectsWithTag(string tag) => Engine.scene.Where(o => o.tag == tag).ToArray();
+        /// <summary>The loaded scene's objects first, then those kept by DontDestroyOnLoad, which live in a scene of their own.</summary>
+        public static GameObject[] FindGameObjectsWithTag(string tag) => Engine.scene.OrderBy(o => o.kept).Where(o => o.tag == tag).ToArray();
     }
 
     public class Component : Object

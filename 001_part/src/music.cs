@@ -7,11 +7,11 @@ public class music : MonoBehaviour {
 	private AudioSource bgAudio;
 	// Use this for initialization
 	public void Start () {
-		// Only the first instance ever started keeps isPlay true; later ones remove the second
-		// tagged object, which assumes array order puts the survivor first.
+		// Only the first instance ever started keeps isPlay true; a later one removes its own
+		// object while the kept one is there.
 		if (!isPlay) {
 			if (GameObject.FindGameObjectsWithTag ("bgmusic").Length > 1)
-				Destroy (GameObject.FindGameObjectsWithTag("bgmusic")[1]);
+				Destroy (gameObject);
 		} else {
 			isPlay = false;
 			DontDestroyOnLoad(this);
