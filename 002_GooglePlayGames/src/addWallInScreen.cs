@@ -258,7 +258,7 @@ public class addWallInScreen : MonoBehaviour {
                             isPipeAddContinueWithZigZag = true;
                         }
                     }
-                    else if (score > 80)
+                    else if (score >= 80)
                     {
                         if (Random.Range(0, 10) < 4)//不同寬度 40%
                         {
