@@ -93,7 +93,7 @@ public class addWallInScreen : MonoBehaviour {
         }
     }
 
-    void addWallsInScreenContinueZigZac()
+    void addWallsInScreenContinueZigZag()
     {
         diffY = Random.Range(-posY * diffYPower, posY * diffYPower);
         // Uses a full gap above, unlike the straight patterns that add half a gap.
@@ -288,7 +288,7 @@ public class addWallInScreen : MonoBehaviour {
             }
             else if(isPipeAddContinueWithZigZag)
             {
-                addWallsInScreenContinueZigZac();
+                addWallsInScreenContinueZigZag();
                 checkMaxTime = 5;
                 isPipeAddRandom = true;
                 single_wall_count = 0;
